@@ -1,0 +1,20 @@
+using UnityEngine;
+using UnityEngine.Rendering;
+using UnityEngine.Serialization;
+
+namespace AmplifyColor
+{
+	public enum Quality
+	{
+		Mobile,
+		Standard,
+	}
+
+    public enum Tonemapping
+    {
+        Disabled,
+	    Photographic,
+        FilmicHable,
+        FilmicACES,
+    }
+}
