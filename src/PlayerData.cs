@@ -148,7 +148,8 @@ public class PlayerData : MonoBehaviour {
 			if (simpleName == own.GetName ().Name) {
 				return own.GetType (typeName, true);
 			}
-			if (simpleName == typeof(object).Assembly.GetName ().Name
+			// BinaryFormatter names the core library "mscorlib" in the file, whatever the runtime calls it.
+			if ((simpleName == typeof(object).Assembly.GetName ().Name || simpleName == "mscorlib")
 				&& typeName.StartsWith ("System.Collections.Generic.List`1[[", StringComparison.Ordinal)) {
 				return Type.GetType (typeName + ", " + assemblyName, true);
 			}

@@ -360,7 +360,7 @@ public class mainMenu : MonoBehaviour {
 
     public void loadTuneUp(int t)
     {
-        if (PlayerData.persistentData.league.rvt < PlayerData.persistentData.league.stage && 
+        if (PlayerData.persistentData.league.TallyRounds < PlayerData.persistentData.league.stage && 
             Advertisement.IsReady("rewardedVideo"))
         {
             btnTeamRV.SetActive(true);

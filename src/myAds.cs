@@ -41,7 +41,7 @@ public class myAds : MonoBehaviour
             {
                 PlayerData.persistentData.teamMoney = PlayerData.persistentData.teamMoney + 300;
                 mainMenu.menu.MSGRewardT.SetActive(true);
-                PlayerData.persistentData.league.rvt = PlayerData.persistentData.league.rvt + 1;
+                PlayerData.persistentData.league.TallyRounds = PlayerData.persistentData.league.TallyRounds + 1;
                 mainMenu.menu.loadTuneUp(0);
             }
         }

@@ -14,7 +14,7 @@ public class opponentManager : MonoBehaviour {
     
     void Awake()
     {
-        playerPos = gameControl.gc.playerPos;
+        playerPos = gameControl.Instance.playerPos;
         rb = GetComponent<Rigidbody>();
         vd = gameObject.GetComponent<VehicleDamage>();
         if (PlayerData.persistentData)
@@ -32,7 +32,7 @@ public class opponentManager : MonoBehaviour {
         InvokeRepeating("optimize", 3f, 0.75f);
         vc.tireFriction = 1.8f + tfb;
         OC.cautionAngle = 55f;
-        OC.cautionSpeed = gameControl.gc.diff;
+        OC.cautionSpeed = gameControl.Instance.diff;
         if (PlayerData.persistentData == null)
         { }
         else
@@ -66,7 +66,7 @@ public class opponentManager : MonoBehaviour {
 
     void posCheck()
     {
-        if (stats.rank == gameControl.gc.boostPos1 || stats.rank == gameControl.gc.boostPos2 || stats.rank == gameControl.gc.boostPos3)
+        if (stats.rank == gameControl.Instance.boostPos1 || stats.rank == gameControl.Instance.boostPos2 || stats.rank == gameControl.Instance.boostPos3)
         {
             vc.forceCurveShape = 0.6f;
             vc.tireFriction = 1.9f + tfb;
@@ -82,7 +82,7 @@ public class opponentManager : MonoBehaviour {
     {
         if (!playerPos)
         {
-            playerPos = gameControl.gc.playerPos;
+            playerPos = gameControl.Instance.playerPos;
         }
         if (Vector3.Distance(transform.position, playerPos.position) > 25)
         {

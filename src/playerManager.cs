@@ -12,7 +12,7 @@ public class playerManager : MonoBehaviour {
 	public float TireFrictionBonus;
 
 	void Awake () {
-		gameControl.gc.playerPos = transform;
+		gameControl.Instance.playerPos = transform;
 		rb = GetComponent<Rigidbody> ();
 		vc = GetComponent<VehicleController> ();
 		pc = GetComponent<PlayerControl> ();
@@ -55,7 +55,7 @@ public class playerManager : MonoBehaviour {
 
 	void posCheck () {
 		
-		gameControl.gc.playerRank = stats.rank;
+		gameControl.Instance.playerRank = stats.rank;
 
 	}
 
