@@ -36,7 +36,7 @@ namespace UnityEngine
         /// <summary>Starts the app afresh on the named scene, as a new run of the program.</summary>
         public static void Start(string scene)
         {
-            foreach (GameObject go in objects) go.Remove();
+            foreach (GameObject go in objects.ToList()) go.Remove();
             objects.Clear();
             toDestroy.Clear();
             invokes.Clear();

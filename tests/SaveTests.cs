@@ -5,8 +5,6 @@ using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 public class SaveTests
 {
     static PlayerData NewPlayerData()
