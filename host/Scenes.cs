@@ -1,7 +1,9 @@
 // The engine's scene files, as code: what each scene holds when it loads, with its inspector fields
 // filled, and the assets Resources.Load gives (blank placeholders for the missing art).
 using System;
+using System.Collections.Generic;
 using System.Reflection;
+using EVP;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -27,6 +29,65 @@ public static class Scenes
         else if (scene == "levelload")
         {
             Add<levelload>("levelload");
+        }
+        else if (scene.StartsWith("test"))
+        {
+            Track();
+        }
+    }
+
+    /// <summary>A track (test1..test5): the race's managers, camera, a wall and the cars in grid order.</summary>
+    static void Track()
+    {
+        gameControl control = Add<gameControl>("gameControl");
+        control.diff = 1f;
+        control.diffN = 10;
+        control.qTimes = new[] { 11f };
+        Fill(control, field => 10, "playerPos");
+        control.txtRank.SetActive(true);
+        Add<RaceManager>("RaceManager");
+        Add<RankManager>("RankManager");
+        GameObject camera = new GameObject("Main Camera");
+        camera.AddComponent<Camera>();
+        camFollow follow = camera.AddComponent<camFollow>();
+        camera.AddComponent<FPSDisplay>();
+        camera.AddComponent<screenshot>();
+        GameObject wall = new GameObject("Wall");
+        wall.tag = "Wall";
+        wall.AddComponent<Collider>();
+
+        PlayerData data = PlayerData.persistentData;
+        List<careerTeam> grid = data.IsSingleRace ? data.srGrid : data.league.grid;
+        for (int i = 0; i < grid.Count; i++)
+        {
+            GameObject car = new GameObject(grid[i].isAI ? grid[i].aiDriver : data.playerName);
+            car.transform.position = new Vector3(i % 2 * 4f, 0f, -6f * i);
+            Rigidbody body = car.AddComponent<Rigidbody>();
+            VehicleController vehicle = car.AddComponent<VehicleController>();
+            car.AddComponent<VehicleDamage>();
+            Statistics stats = car.AddComponent<Statistics>();
+            if (grid[i].isAI)
+            {
+                car.tag = "Opponent";
+                OpponentControl ai = car.AddComponent<OpponentControl>();
+                opponentManager manager = car.AddComponent<opponentManager>();
+                manager.stats = stats;
+                manager.OC = ai;
+                manager.vc = vehicle;
+                manager.lod = new[] { new GameObject(car.name + " lod0"), new GameObject(car.name + " lod1") };
+                manager.lod[1].SetActive(false);
+                continue;
+            }
+            car.tag = "Player";
+            car.AddComponent<PlayerControl>();
+            car.AddComponent<playerManager>();
+            car.AddComponent<Odometer>();
+            follow.target = follow.camPos1 = car.transform;
+            dust dust = Add<dust>("dust");
+            dust.gameObject.AddComponent<ParticleSystemRenderer>();
+            dust.DustParticles = dust.gameObject.AddComponent<ParticleSystem>();
+            dust.DustBody = body;
+            Add<wallForce>("wallForce").rb = body;
         }
     }
 

@@ -41,6 +41,7 @@ public class gameControl : MonoBehaviour {
 
             diff = diff - 0.4f + 0.04f * PlayerData.persistentData.SRDiff;
             diffN = PlayerData.persistentData.SRDiff;
+            RaceManager.instance.totalLaps = PlayerData.persistentData.SRLaps;
 
             if (PlayerData.persistentData.IsQualifying) {
 
@@ -53,6 +54,7 @@ public class gameControl : MonoBehaviour {
 
             diff = diff - 0.4f + 0.04f * PlayerData.persistentData.league.difficulty;
             diffN = PlayerData.persistentData.league.difficulty;
+            RaceManager.instance.totalLaps = PlayerData.persistentData.league.tracks[PlayerData.persistentData.league.stage].laps * PlayerData.persistentData.league.distance / 100;
 
             if (PlayerData.persistentData.league.loadQ) {
 
@@ -150,9 +152,14 @@ public class gameControl : MonoBehaviour {
     
     public void addResults() {
 
+        // A single race's qualifying goes straight on to its race; every other event ends at the menu.
+        string nextScene = "mainMenu";
+
         if (PlayerData.persistentData.IsSingleRace) {
 
             if (PlayerData.persistentData.IsQualifying) {
+
+                nextScene = "levelload";
 
                 // Coins are (11 − rank) × difficulty, e.g. rank 1 at difficulty 5 → 50. A race
                 // pays double; a rank above 11 subtracts.
@@ -233,8 +240,12 @@ public class gameControl : MonoBehaviour {
             }
         }
 
+        // After a career event the menu opens on the league panel.
+        PlayerData.persistentData.flagLM = !PlayerData.persistentData.IsSingleRace;
+
         // Saves once, after all changes.
         PlayerData.persistentData.save();
+        SceneManager.LoadScene(nextScene);
 
     }
 

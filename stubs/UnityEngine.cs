@@ -27,7 +27,7 @@ namespace UnityEngine
         internal static readonly List<Invocation> invokes = new List<Invocation>();
         internal static readonly HashSet<string> keys = new HashSet<string>();
         static readonly List<Component> toWake = new List<Component>();
-        static readonly Dictionary<string, MethodInfo> messages = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
 
         internal class Invocation { public Component target; public string method; public float next, rate; }
 
@@ -102,10 +102,9 @@ namespace UnityEngine
         internal static void Send(Component c, string message)
         {
             MethodInfo m;
-            string key = c.GetType().FullName + "." + message;
-            if (!messages.TryGetValue(key, out m))
+            if (!messages.TryGetValue((c.GetType(), message), out m))
             {
-                messages[key] = m = c.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes);
+                messages[(c.GetType(), message)] = m = c.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes);
             }
             if (m == null) return;
             try { m.Invoke(c, null); }
