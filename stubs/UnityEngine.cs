@@ -37,7 +37,6 @@ namespace UnityEngine
         public static void Start(string scene)
         {
             foreach (GameObject go in objects.ToList()) go.Remove();
-            objects.Clear();
             toDestroy.Clear();
             invokes.Clear();
             keys.Clear();
