@@ -72,6 +72,7 @@ public class PlayerData : MonoBehaviour {
 		PlayerSave plrSave = new PlayerSave ();
 		plrSave.svdLeague = league;
 		plrSave.svdPlayerName = playerName;
+		plrSave.svdRating = Rating;
 		plrSave.svdTuPower = tuPower;
 		plrSave.svdTuBrakes = tuBrakes;
 		plrSave.svdTuHandle = tuHandle;
@@ -110,6 +111,7 @@ public class PlayerData : MonoBehaviour {
 
 				league = plrSave.svdLeague;
 				playerName = plrSave.svdPlayerName;
+				Rating = plrSave.svdRating;
 				tuPower = plrSave.svdTuPower;
 				tuBrakes = plrSave.svdTuBrakes;
 				tuHandle = plrSave.svdTuHandle;
@@ -162,6 +164,7 @@ public class PlayerData : MonoBehaviour {
 
 		public careerLeague svdLeague;
 		public string svdPlayerName;
+		public int svdRating;
 		public float svdTuPower;
 		public float svdTuBrakes;
 		public float svdTuHandle;

@@ -27,7 +27,7 @@ public class playerManager : MonoBehaviour {
 		
 		camScript = GameObject.Find("Main Camera").GetComponent<camFollow>();
 		
-		if(!PlayerData.persistentData.IsSingleRace){
+		if(PlayerData.persistentData && !PlayerData.persistentData.IsSingleRace){
 			vc.maxBrakeForce = (vc.maxBrakeForce * PlayerData.persistentData.tuBrakes) / 100;
 			vc.tireFriction = (vc.tireFriction * PlayerData.persistentData.tuHandle) / 100;
 			vc.maxSpeedForward = (vc.maxSpeedForward * PlayerData.persistentData.tuPower) / 100;

@@ -15,7 +15,7 @@ public class screenshot : MonoBehaviour {
 	}
 
 	void screenShot () {
-		Application.CaptureScreenshot ("ss/Screenshot"+ x.ToString () + ".jpg", 2);
+		Application.CaptureScreenshot ("ss/Screenshot"+ x.ToString () + ".png", 2);
 		x++;
 	}
 

@@ -181,7 +181,7 @@ public class RaceTests : HostTest
         Assert.Null(GameObject.Find("dust"));
         Assert.Contains("20.0 ms (50 fps)", screen);
         Assert.Equal(Car("Player").transform.position.z - start, Find<Odometer>().totalDistance, 1);
-        Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "ss", "Screenshot1.jpg")));
+        Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "ss", "Screenshot1.png")));
 
         SingleRace("set tglDust true", "mainMenu setDust", noQualifying);
         Play("wait 3");

@@ -26,6 +26,7 @@ public class SaveTests
         data.league.grid.Add(new careerTeam("Big Blue", "Type1_11", "Pete", 400, 0, "Alex") { isAI = false, points = 7 });
         data.league.tracks.Add(new raceTrack("Southern Dirt", "test1", 20));
         data.playerName = "Dana";
+        data.Rating = 37;
         data.coins = 950;
         data.teamMoney = 640;
         data.tuPower = 104.5f;
@@ -45,7 +46,7 @@ public class SaveTests
         Assert.Equal("Big Blue", loaded.league.getPlayerTeam().name);
         Assert.Equal(7, loaded.league.grid[0].points);
         Assert.Equal("test1", loaded.league.tracks[0].sceneName);
-        Assert.Equal(("Dana", 950, 640), (loaded.playerName, loaded.coins, loaded.teamMoney));
+        Assert.Equal(("Dana", 37, 950, 640), (loaded.playerName, loaded.Rating, loaded.coins, loaded.teamMoney));
         Assert.Equal((104.5f, 90f, 101f), (loaded.tuPower, loaded.tuBrakes, loaded.tuHandle));
         Assert.Equal(new[] { "Type1_11", "Type1_7" }, loaded.uCars);
         Assert.Equal(new[] { "test1", "test3" }, loaded.uTracks);
