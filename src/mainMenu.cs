@@ -264,7 +264,7 @@ public class mainMenu : MonoBehaviour {
         if (selectedLeague == 1)
         {
             PlayerData.persistentData.league = dataScr.league1;
-            PlayerData.persistentData.league.grid = dataScr.teamsL1.ToList();
+            PlayerData.persistentData.league.grid = dataScr.teamsL1.Select(t => new careerTeam(t.name, t.car, t.model, t.raceBudget, t.driverRtg, t.aiDriver)).ToList();
         }
         PlayerData.persistentData.teamName = offers[selectedIndex].name;
         PlayerData.persistentData.teamMoney = offers[selectedIndex].raceBudget;

@@ -222,6 +222,12 @@ public class MenuTests : HostTest
         Play("mainMenu loadRace");
         Assert.Equal("test3", SceneManager.GetActiveScene().name);
         Assert.False(Data.IsSingleRace || Data.league.loadQ);
+
+        Start("mainMenu loadNewLeague 1", "mainMenu signTeam");
+        Data.coins = 450;
+        Play("mainMenu loadSRCars 1", "mainMenu getSRCar 1", "mainMenu unlockCar", "mainMenu loadSRTracks", "mainMenu getSRTrack 0", "mainMenu loadSRace");
+        Assert.Equal("Type1_12", Data.srGrid.Single(t => !t.isAI).car);
+        Assert.Equal("Big Blue", Data.league.grid.Single(t => !t.isAI).name);
     }
 
     [Fact]
