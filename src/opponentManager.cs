@@ -33,9 +33,7 @@ public class opponentManager : MonoBehaviour {
         vc.tireFriction = 1.8f + tfb;
         OC.cautionAngle = 55f;
         OC.cautionSpeed = gameControl.Instance.diff;
-        if (PlayerData.persistentData == null)
-        { }
-        else
+        if (PlayerData.persistentData)
         {
             if (!PlayerData.persistentData.IsSingleRace)
             {
