@@ -371,7 +371,7 @@ public class mainMenu : MonoBehaviour {
         }
         int p = PlayerData.persistentData.league.tuneupCost; int h = PlayerData.persistentData.league.tuneupCost; int b = PlayerData.persistentData.league.tuneupCost;
         // update attributes
-        if (t == 1 && PlayerData.persistentData.teamMoney >= h)
+        if (t == 1 && PlayerData.persistentData.teamMoney >= p)
         {
             if (PlayerData.persistentData.tuPower <= 100)
             {
@@ -381,9 +381,9 @@ public class mainMenu : MonoBehaviour {
             {
                 PlayerData.persistentData.tuPower = PlayerData.persistentData.tuPower + (120f - PlayerData.persistentData.tuPower) / 20f;
             }
-            PlayerData.persistentData.teamMoney = PlayerData.persistentData.teamMoney - h;
+            PlayerData.persistentData.teamMoney = PlayerData.persistentData.teamMoney - p;
         }
-        else if (t == 2 && PlayerData.persistentData.teamMoney >= p)
+        else if (t == 2 && PlayerData.persistentData.teamMoney >= h)
         {
             if (PlayerData.persistentData.tuHandle <= 100)
             {
@@ -393,7 +393,7 @@ public class mainMenu : MonoBehaviour {
             {
                 PlayerData.persistentData.tuHandle = PlayerData.persistentData.tuHandle + (120f - PlayerData.persistentData.tuHandle) / 20f;
             }
-            PlayerData.persistentData.teamMoney = PlayerData.persistentData.teamMoney - p;
+            PlayerData.persistentData.teamMoney = PlayerData.persistentData.teamMoney - h;
         }
         else if (t == 3 && PlayerData.persistentData.teamMoney >= b)
         {
